@@ -81,7 +81,7 @@ namespace BiVariateRenderer
             IPatch _plPtch = LegendFormat.DefaultAreaPatch as IPatch;
 
             IBiVariateRenderer bivariateRenderer = (_internalLayer as IGeoFeatureLayer).Renderer as IBiVariateRenderer;
-            ILegendGroup legendGroup = bivariateRenderer.LegendGroup[0];
+            ILegendGroup legendGroup = (bivariateRenderer as ILegendInfo).get_LegendGroup(0);
 
             int variateDim = bivariateRenderer.VariateDimension;
 
@@ -126,7 +126,7 @@ namespace BiVariateRenderer
             if (_showHeading)
             {
                 IElement heading = new TextElement();
-                string headingText = bivariateRenderer.LegendGroup[0].Heading;
+                string headingText = (bivariateRenderer as ILegendInfo).get_LegendGroup(0).Heading;
                 _headingSymbol.GetTextSize(Display.hDC, Display.DisplayTransformation, headingText, out widthOfHeadingText, out heightOfHeadingText);
                 IPoint hpoint = new Point() { X = 0, Y = currentHeight - heightOfHeadingText };
                 heading.Geometry = hpoint;

@@ -303,8 +303,9 @@ namespace BiVariateRenderer
 
         /// <summary>
         /// Breaks hold one more entry than there are classes, and class i covers the half-open
-        /// range [breaks[i], breaks[i+1]). A value inside no range, including one equal to the last
-        /// break, yields 0. Example: breaks {0, 10, 20, 30, 40} give 15 -&gt; 1 and 40 -&gt; 0.
+        /// range [breaks[i], breaks[i+1]); the last class also holds a value equal to the last
+        /// break, the maximum. A value inside no range yields 0. Example: breaks
+        /// {0, 10, 20, 30, 40} give 15 -&gt; 1 and 40 -&gt; 3.
         /// </summary>
         private Int32 DetermineColorIndex(double[] classBreaks, double testValue)
         {
@@ -312,7 +313,7 @@ namespace BiVariateRenderer
 
             for (Int32 i = 0; i < classBreaks.Length-1; i++)
             {
-                if (classBreaks[i] <= testValue && testValue < classBreaks[i + 1])
+                if (classBreaks[i] <= testValue && (testValue < classBreaks[i + 1] || i == classBreaks.Length - 2))
                 {
                     result = i;
                     break;
