@@ -83,6 +83,35 @@ namespace BiVariateRenderer
 
         #endregion
 
+        #region constructor
+        public BivariateRendererPropertyPage()
+        {
+            InitializeComponent();
+            m_pageTitle = "Bivariate Renderer";
+
+            // One colour cell for each position of the 4x4 table; the cells are looked up by
+            // position, and a click on one goes to ColorChangeEvent.
+            for (int rowIndex = 0; rowIndex < MAXDIMENSION; rowIndex++)
+            {
+                for (int colIndex = 0; colIndex < MAXDIMENSION; colIndex++)
+                {
+                    PictureBox cell = new PictureBox();
+                    cell.Dock = DockStyle.Fill;
+                    cell.BorderStyle = BorderStyle.FixedSingle;
+                    cell.MouseClick += ColorChangeEvent;
+                    tblLayoutPanel.Controls.Add(cell, colIndex, rowIndex);
+                }
+            }
+
+            // The template preview is drawn through this display.
+            _currentScreenDisplay = new ScreenDisplayClass();
+
+            // rdio4 starts checked, so the page starts with 4 quantiles.
+            _dimension = MAXDIMENSION;
+            UpdateColorMatrixSize();
+        }
+        #endregion
+
         /// <summary>
         /// The GDI bitmap handle is not managed memory and has to be freed with DeleteObject.
         /// </summary>
@@ -156,8 +185,9 @@ namespace BiVariateRenderer
             // found, obj is null and the result is false. An empty or null set also returns false.
             for (obj = objects.Next(); obj != null && !(obj is IFeatureLayer); obj = objects.Next()) { }
 
-            // report whether the object found is a bivariate renderer
-            return obj is IBiVariateRenderer;
+            // report whether a feature layer was found; CreateCompatibleObject makes a bivariate
+            // renderer for a layer drawn by any other renderer
+            return obj is IFeatureLayer;
         }
 
         void IComPropertyPage.SetObjects(ISet objects)

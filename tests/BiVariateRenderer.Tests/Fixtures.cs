@@ -19,16 +19,18 @@ namespace BiVariateRenderer.Tests
     internal static class Fixtures
     {
         /// <summary>
-        /// A polygon class with the fields X, Y (doubles), COUNT (integer) and NAME (text); each
-        /// pair gives one unit square with its X and Y values, null where empty.
+        /// A polygon class with the fields X, Y (doubles), COUNT (integer), SHARE (single), RANK
+        /// (small integer) and NAME (text); each pair gives one unit square with its X and Y
+        /// values, null where empty.
         /// </summary>
         public static FeatureClass Polygons(params double?[][] values)
         {
             FeatureClass featureClass = new FeatureClass("parcels", esriGeometryType.esriGeometryPolygon,
                 new Field("X", esriFieldType.esriFieldTypeDouble), new Field("Y", esriFieldType.esriFieldTypeDouble),
-                new Field("COUNT", esriFieldType.esriFieldTypeInteger), new Field("NAME", esriFieldType.esriFieldTypeString));
+                new Field("COUNT", esriFieldType.esriFieldTypeInteger), new Field("SHARE", esriFieldType.esriFieldTypeSingle),
+                new Field("RANK", esriFieldType.esriFieldTypeSmallInteger), new Field("NAME", esriFieldType.esriFieldTypeString));
             for (int i = 0; i < values.Length; i++)
-                featureClass.AddFeature(Square(i), values[i][0], values[i][1], i, "p" + i);
+                featureClass.AddFeature(Square(i), values[i][0], values[i][1], i, i / 10f, (short)i, "p" + i);
             return featureClass;
         }
 
@@ -113,33 +115,90 @@ namespace BiVariateRenderer.Tests
             return list;
         }
 
+        private static Exception _failure;
+
+        static Fixtures()
+        {
+            Application.ThreadException += (sender, e) => Fail(e.Exception);
+        }
+
         /// <summary>
-        /// Answers the modal forms as they open: each step gets the newest form once it differs
-        /// from the one the step before got. A step that opens a dialog waits for it, while the
-        /// next step answers it.
+        /// Keeps the first failure and closes the open forms, so that the modal call returns.
         /// </summary>
-        public static void Answer(params Action<Form>[] steps)
+        private static void Fail(Exception failure)
+        {
+            _failure = _failure ?? failure;
+            foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToList())
+                form.DialogResult = DialogResult.Cancel;
+        }
+
+        /// <summary>
+        /// Calls show, which opens a modal form, and answers the forms as they open: each step gets
+        /// the newest form once it differs from the one the step before got, so a step that opens
+        /// a dialog waits in it while the next step answers it. A failed step, or ten seconds
+        /// without a form to answer, closes the forms and fails the call.
+        /// </summary>
+        public static T Modal<T>(Func<T> show, params Action<Form>[] steps)
         {
             Queue<Action<Form>> queue = new Queue<Action<Form>>(steps);
             Form last = null;
+            DateTime deadline = DateTime.Now.AddSeconds(10);
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
             {
                 Form top = Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Visible);
+                if (DateTime.Now > deadline)
+                    Fail(new TimeoutException("No answer for " + (top == null ? "no form" : top.Text)));
                 if (top == null || top == last || queue.Count == 0)
                     return;
                 last = top;
+                deadline = DateTime.Now.AddSeconds(10);
                 Action<Form> step = queue.Dequeue();
-                if (queue.Count == 0)
-                    timer.Stop();
-                step(top);
+                // Posted, so that the timer goes on ticking while the step waits in a dialog.
+                top.BeginInvoke((Action)(() =>
+                {
+                    try
+                    {
+                        step(top);
+                    }
+                    catch (Exception failure)
+                    {
+                        Fail(failure);
+                    }
+                }));
             };
+            _failure = null;
             timer.Start();
+            try
+            {
+                return show();
+            }
+            finally
+            {
+                timer.Stop();
+                if (_failure != null)
+                    throw new InvalidOperationException("A dialog step failed", _failure);
+            }
         }
 
         public static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        private static void Send(Control control, int message, int wParam, int lParam)
+        {
+            Message sent = Message.Create(control.Handle, message, (IntPtr)wParam, (IntPtr)lParam);
+            control.WindowTarget.OnMessage(ref sent);
+        }
+
+        /// <summary>
+        /// Presses and releases the left mouse button inside the control.
+        /// </summary>
+        public static void Click(Control control)
+        {
+            Send(control, 0x0201, 1, 5 << 16 | 5);
+            Send(control, 0x0202, 0, 5 << 16 | 5);
         }
 
         /// <summary>
@@ -153,10 +212,7 @@ namespace BiVariateRenderer.Tests
             {
                 boxes[i].SelectAll();
                 foreach (char key in channels[i].ToString())
-                {
-                    Message message = Message.Create(boxes[i].Handle, 0x0102, (IntPtr)key, IntPtr.Zero);
-                    boxes[i].WindowTarget.OnMessage(ref message);
-                }
+                    Send(boxes[i], 0x0102, key, 0);
             }
             Press(dialog, "OK");
         }
