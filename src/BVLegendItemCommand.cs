@@ -177,8 +177,8 @@ namespace BiVariateRenderer
                 }
             }
 
-            // This only checks that a legend exists, not that it holds a bivariate item.
-            if (theLegend == null)
+            // theIndex is still -1 when there is no legend or the legend holds no bivariate item.
+            if (theIndex == -1)
             {
                 IMessageDialog messageDialog = new MessageDialogClass();
                 messageDialog.DoModal("Bivariate Renderer", "Unable to find bivariate legend item.", "OK", "Cancel", m_application.hWnd);

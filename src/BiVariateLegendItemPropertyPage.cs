@@ -142,8 +142,9 @@ namespace BiVariateRenderer
         //property page will only work with objects of BiVariateLegendItems.
         bool IComPropertyPage.Applies(ISet objects)
         {
-            // The page applies when any passed object is a feature layer whose renderer is a
-            // bivariate renderer; the loop still visits every object after a match.
+            // The page applies when any passed object is a bivariate legend item, or a feature
+            // layer whose renderer is a bivariate renderer; the loop still visits every object
+            // after a match.
             if ((objects == null) || (objects.Count == 0)) return false;
             bool blResult = false;
             object comObj;
@@ -151,7 +152,9 @@ namespace BiVariateRenderer
             objects.Reset();
             while ((comObj = objects.Next()) != null)
             {
-                if (comObj is IGeoFeatureLayer)
+                if (comObj is IBiVariateLegendItem)
+                    blResult = true;
+                else if (comObj is IGeoFeatureLayer)
                 {
                     IGeoFeatureLayer featureLayer = comObj as IGeoFeatureLayer;
                     if (featureLayer.Renderer is IBiVariateRenderer)
