@@ -472,7 +472,12 @@ namespace ESRI.ArcGIS.Carto
     public class PageLayout : IPageLayout, IActiveView, IGraphicsContainer
     {
         private readonly List<IElement> _elements = new List<IElement>();
-        private int _position;
+        private readonly IEnumElement _enumElement;
+
+        public PageLayout()
+        {
+            _enumElement = new EnumElement(_elements);
+        }
 
         public void AddElement(IElement Element, int zorder)
         {
@@ -481,12 +486,12 @@ namespace ESRI.ArcGIS.Carto
 
         public void Reset()
         {
-            _position = 0;
+            _enumElement.Reset();
         }
 
         public IElement Next()
         {
-            return _position < _elements.Count ? _elements[_position++] : null;
+            return _enumElement.Next();
         }
     }
 
