@@ -82,6 +82,14 @@ namespace BiVariateRenderer.Tests
             return renderer;
         }
 
+        public static ISet Set(params object[] items)
+        {
+            ISet set = new SetClass();
+            foreach (object item in items)
+                set.Add(item);
+            return set;
+        }
+
         public static IGeoFeatureLayer Layer(IFeatureClass featureClass, IFeatureRenderer renderer)
         {
             return new FeatureLayer { Name = "parcels", FeatureClass = featureClass, Renderer = renderer };

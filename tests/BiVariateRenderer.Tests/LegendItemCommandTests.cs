@@ -188,11 +188,10 @@ namespace BiVariateRenderer.Tests
         {
             IComPropertyPage page = new BiVariateLegendItemPropertyPage();
             var featureClass = Fixtures.EightPolygons();
-            Func<object, ISet> set = item => { ISet objects = new SetClass(); objects.Add(item); return objects; };
 
-            Assert.True(page.Applies(set(new BiVariateLegendItem())));
-            Assert.True(page.Applies(set(Fixtures.Layer(featureClass, new BiVariateRenderer()))));
-            Assert.False(page.Applies(set(Fixtures.Layer(featureClass, null))));
+            Assert.True(page.Applies(Fixtures.Set(new BiVariateLegendItem())));
+            Assert.True(page.Applies(Fixtures.Set(Fixtures.Layer(featureClass, new BiVariateRenderer()))));
+            Assert.False(page.Applies(Fixtures.Set(Fixtures.Layer(featureClass, null))));
         }
     }
 }

@@ -16,14 +16,6 @@ namespace BiVariateRenderer.Tests
 {
     public class RendererPropertyPageTests
     {
-        private static ISet Set(params object[] items)
-        {
-            ISet set = new SetClass();
-            foreach (object item in items)
-                set.Add(item);
-            return set;
-        }
-
         /// <summary>
         /// Opens the page in the sheet as the host's symbology dialog does and, on OK, queries the
         /// renderer and sets it on the layer.
@@ -38,7 +30,7 @@ namespace BiVariateRenderer.Tests
             IComPropertySheet sheet = new ComPropertySheetClass();
             sheet.AddPage(page);
             renderer = edited;
-            if (!Fixtures.Modal(() => sheet.EditProperties(Set(map, layer, edited), 0), steps))
+            if (!Fixtures.Modal(() => sheet.EditProperties(Fixtures.Set(map, layer, edited), 0), steps))
                 return false;
             page.QueryObject(edited);
             layer.Renderer = edited;
@@ -61,8 +53,8 @@ namespace BiVariateRenderer.Tests
             IFeatureRenderer renderer;
             IGeoFeatureLayer layer = Fixtures.Layer(Fixtures.EightPolygons(), null);
             IComPropertyPage page = new BivariateRendererPropertyPage();
-            Assert.True(page.Applies(Set(new Map(), layer, new BiVariateRenderer())));
-            Assert.False(page.Applies(Set(new Map(), new BiVariateRenderer())));
+            Assert.True(page.Applies(Fixtures.Set(new Map(), layer, new BiVariateRenderer())));
+            Assert.False(page.Applies(Fixtures.Set(new Map(), new BiVariateRenderer())));
             object[] xFields = null, yFields = null;
             string[] ranges = null;
             bool dirty = true;
