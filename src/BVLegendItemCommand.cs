@@ -152,6 +152,7 @@ namespace BiVariateRenderer
             IElement pElement;
             ILegend theLegend = null;
             int theIndex = -1;
+            ILegendItem theItem = null;
             while ((pElement = pGraphicsContainer.Next()) != null)
             {
                 if (pElement is IMapSurroundFrame)
@@ -159,18 +160,21 @@ namespace BiVariateRenderer
                     IMapSurround pMapSurround = ((IMapSurroundFrame)pElement).MapSurround;
                     if (pMapSurround is ILegend)
                     {
-                        // With several legends, the last one visited is the one that gets edited.
-                        theLegend = pMapSurround as ILegend;
-                        for (int i = 0; i < theLegend.ItemCount; i++)
+                        // With several legends, the last one holding a bivariate item is the one that
+                        // gets edited.
+                        ILegend legend = pMapSurround as ILegend;
+                        for (int i = 0; i < legend.ItemCount; i++)
                         {
-                            IBiVariateLegendItem legendItem = theLegend.get_Item(i) as IBiVariateLegendItem;
+                            IBiVariateLegendItem legendItem = legend.get_Item(i) as IBiVariateLegendItem;
                             if (legendItem != null)
                             {
-                                // Only the position of the last bivariate item found is kept, and
-                                // that is the slot rewritten after editing. The set gathers every
-                                // match.
+                                // Only the last bivariate item found and its legend and position are
+                                // kept, and that is the slot rewritten after editing. The set gathers
+                                // every match.
+                                theLegend = legend;
                                 theIndex = i;
-                                set.Add(theLegend.get_Item(i));
+                                theItem = legend.get_Item(i);
+                                set.Add(theItem);
                             }
                         }
                     }
@@ -194,12 +198,12 @@ namespace BiVariateRenderer
             if (!cps.EditProperties(set, m_application.hWnd))
                 return;
 
-            // Reset rewinds the set so that Next returns its first member.
+            // Reset rewinds the set after the pages have read it.
             set.Reset();
-            // Removing and then inserting at the same index keeps the edited item in its original
-            // place in the legend.
+            // Removing and then inserting the item at the same index keeps the edited item in its
+            // original place in the legend.
             theLegend.RemoveItem(theIndex);
-            theLegend.InsertItem(theIndex, set.Next() as ILegendItem);
+            theLegend.InsertItem(theIndex, theItem);
             // Refresh redraws the legend so the edited item appears.
             theLegend.Refresh();
         }

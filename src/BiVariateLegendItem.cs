@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 
@@ -157,8 +158,8 @@ namespace BiVariateRenderer
 
             for (int ybreakIndex = variateDim - 1; ybreakIndex >= 0; ybreakIndex--)
             {
-                //draw legend
-                if (_showLabels)
+                //draw legend; an axis with fewer classes than the matrix has no tick past its last break
+                if (_showLabels && ybreakIndex + 1 < bivariateRenderer.BreakCountInY)
                 {
                     IElement groupLabelElement = new TextElement();
                     string layerGroupLabelText = string.Format(Thread.CurrentThread.CurrentUICulture, "{0:n}", bivariateRenderer.BreakInY(ybreakIndex + 1));
@@ -220,7 +221,7 @@ namespace BiVariateRenderer
                     //draw labels. Only draw once (ybreakIndex is 0).
                     if (_showLabels)
                     {
-                        if (ybreakIndex == 0)
+                        if (ybreakIndex == 0 && xbreakIndex + 1 < bivariateRenderer.BreakCountInX)
                         {
                             IElement groupLabelElement = new TextElement();
                             string layerGroupLabelText = string.Format(Thread.CurrentThread.CurrentUICulture, "{0:n}", bivariateRenderer.BreakInX(xbreakIndex + 1));
@@ -414,7 +415,8 @@ namespace BiVariateRenderer
             var obj = (BiVariateLegendItem)src;
             _columns = obj.Columns;
             _groupIndex = obj.GroupIndex;
-            _headingSymbol = (ITextSymbol)(obj.HeadingSymbol as IClone).Clone();
+            if (obj.HeadingSymbol != null)
+                _headingSymbol = (ITextSymbol)(obj.HeadingSymbol as IClone).Clone();
             _keepTogether = obj.KeepTogether;
 
             IObjectCopy objectCopy = new ObjectCopy() as IObjectCopy;
@@ -739,7 +741,8 @@ namespace BiVariateRenderer
                 _stream.Read(buffer, ncount, (System.IntPtr)(void*)pcount);
 
                 MemoryStream memoryStream = new MemoryStream(buffer);
-                BinaryFormatter bf = new BinaryFormatter();
+                // Only the plain values that saveData writes are bound; any other type is refused.
+                BinaryFormatter bf = new BinaryFormatter() { Binder = new PlainValueBinder() };
                 object obj = bf.Deserialize(memoryStream);
 
                 if (obj != null)
@@ -749,6 +752,18 @@ namespace BiVariateRenderer
                 memoryStream.Close();
             }
             return ret;
+        }
+        private sealed class PlainValueBinder : SerializationBinder
+        {
+            private static readonly Type[] _plainTypes = { typeof(short), typeof(int), typeof(bool), typeof(double), typeof(string) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type plainType = Array.Find(_plainTypes, type => type.FullName == typeName);
+                if (plainType == null)
+                    throw new SerializationException("Unexpected type in the stream: " + typeName);
+                return plainType;
+            }
         }
         internal unsafe void saveData(ComStream _stream, object data)
         {

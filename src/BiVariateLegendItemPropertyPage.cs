@@ -46,9 +46,8 @@ namespace BiVariateRenderer
             // The doubled braces yield literal braces around the GUID, e.g.
             // HKEY_CLASSES_ROOT\CLSID\{d1f9b3af-...}.
             string regKey = string.Format("HKEY_CLASSES_ROOT\\CLSID\\{{{0}}}", registerType.GUID);
-            // Registered in both the legend item property sheet and legend item categories.
+            // Registered in the legend item property sheet category; the page is not a legend item.
             LegendItemPropSheets.Register(regKey);
-            LegendItems.Register(regKey);
         }
         /// <summary>
         /// Required method for ArcGIS Component Category unregistration -
@@ -58,7 +57,6 @@ namespace BiVariateRenderer
         {
             string regKey = string.Format("HKEY_CLASSES_ROOT\\CLSID\\{{{0}}}", registerType.GUID);
             LegendItemPropSheets.Unregister(regKey);
-            LegendItems.Unregister(regKey);
         }
 
         #endregion
@@ -74,6 +72,7 @@ namespace BiVariateRenderer
         private IGeoFeatureLayer _internalLayer = null;
         private IActiveView _activeView = null;
         private IBiVariateLegendItem _bivariateLegendItem = null;
+        private IClone _savedLegendItem = null;
 
         #endregion
 
@@ -192,10 +191,13 @@ namespace BiVariateRenderer
             }
 
             // The controls are filled only when a legend item came in; other handlers assume
-            // _bivariateLegendItem is set.
+            // _bivariateLegendItem is set. A copy of the item is kept for Cancel, and filling the
+            // controls does not count as an edit.
             if (_bivariateLegendItem != null)
             {
+                _savedLegendItem = ((IClone)_bivariateLegendItem).Clone();
                 InitControls();
+                SetPageDirty(false);
             }
         }
         private void InitControls()
@@ -278,8 +280,14 @@ namespace BiVariateRenderer
         // Cancel any editing of properties.
         void IComPropertyPage.Cancel()
         {
-            // Cancelling only clears the flag; changes already written to the legend item stay in
-            // place.
+            // Edits went straight to the legend item, so cancelling puts back the copy kept in
+            // SetObjects; the item keeps its own layer.
+            if (_savedLegendItem != null)
+            {
+                ILayer layer = ((ILegendItem)_bivariateLegendItem).Layer;
+                ((IClone)_bivariateLegendItem).Assign(_savedLegendItem);
+                ((ILegendItem)_bivariateLegendItem).Layer = layer;
+            }
             if (m_dirtyFlag)
             {
                 SetPageDirty(false);

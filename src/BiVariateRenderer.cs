@@ -211,19 +211,19 @@ namespace BiVariateRenderer
                 _matrixDimension = Convert.ToInt32(Stream.Read());
 
                 IName featureClassName = Stream.Read() as IName;
+                // The field names are always saved, so they are read even when the feature class
+                // cannot be opened.
+                string alongX = Stream.Read() as string;
+                string alongY = Stream.Read() as string;
                 if (featureClassName != null)
                 {
                     _internalFeatureClass = featureClassName.Open() as IFeatureClass;
                     if (_internalFeatureClass != null)
                     {
                         //restore fields
-                        string alongX = Stream.Read() as string;
-
                         _fieldAlongX = BivariateRendererPropertyPage.getField(alongX, _internalFeatureClass);
                         if (_fieldAlongX != null)
                             _fieldAlongXIndex = _internalFeatureClass.FindField(_fieldAlongX.Name);
-
-                        string alongY = Stream.Read() as string;
 
                         _fieldAlongY = BivariateRendererPropertyPage.getField(alongY, _internalFeatureClass);
                         if (_fieldAlongY != null)
@@ -349,7 +349,7 @@ namespace BiVariateRenderer
                 Int32 indexY = DetermineColorIndex(_classBreaksInY, testValueY);
 
                 //combine the index for symbol lookup in the symbol matrix
-                return _legendGroup.get_Class((indexY * _matrixDimension) + indexX).Symbol;
+                return get_LegendGroup(0).get_Class((indexY * _matrixDimension) + indexX).Symbol;
             }
             catch (Exception ex)
             {
@@ -407,7 +407,9 @@ namespace BiVariateRenderer
 
                         //Format: X_LowerLimit - X_UpperLimit and 
                         //              Y_LowerLimit - Y_UpperLimit
-                        lClass.Label = _classBreaksInX[columns].ToString() + 
+                        // A cell past the last break of an axis holds no features and gets no label.
+                        if (columns + 1 < _classBreaksInX.Length && rows + 1 < _classBreaksInY.Length)
+                            lClass.Label = _classBreaksInX[columns].ToString() + 
                             " - " + _classBreaksInX[columns + 1].ToString() + 
                             " and " + _classBreaksInY[rows].ToString() + 
                             " - " + _classBreaksInY[rows + 1].ToString();
@@ -452,10 +454,11 @@ namespace BiVariateRenderer
                 iHstGramX.GetHistogram(out obsArrayX, out frequenciesX);
 
                 IClassifyGEN pQuant = new QuantileClass();
-                // The class count is passed by ref, so the classifier can write back the number of
-                // classes it produced into _matrixDimension, which later drives the legend size
-                // and the symbol index.
-                pQuant.Classify(obsArrayX, frequenciesX, ref _matrixDimension);
+                // The classifier may write back fewer classes than asked for, so it gets a copy of
+                // _matrixDimension, which stays the size of the color matrix, the legend and the
+                // symbol index; an axis then simply has fewer breaks.
+                Int32 classCount = _matrixDimension;
+                pQuant.Classify(obsArrayX, frequenciesX, ref classCount);
 
                 _classBreaksInX = (double[])pQuant.ClassBreaks;
 
@@ -470,7 +473,8 @@ namespace BiVariateRenderer
                 iHstGramY.GetHistogram(out obsArrayY, out frequenciesY);
 
                 IClassifyGEN pQuantY = new QuantileClass();
-                pQuantY.Classify(obsArrayY, frequenciesY, ref _matrixDimension);
+                classCount = _matrixDimension;
+                pQuantY.Classify(obsArrayY, frequenciesY, ref classCount);
 
                 _classBreaksInY = (double[])pQuantY.ClassBreaks;
 

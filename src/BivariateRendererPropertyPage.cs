@@ -368,8 +368,8 @@ namespace BiVariateRenderer
                         _bottomRightColor = newColor;
                     }
 
-                    // The picture colour must be set before InterpolateColors, because the
-                    // interior pass reads the corner pictures' BackColor.
+                    // The picture shows the chosen colour even when InterpolateColors stops early
+                    // on a corner that is not set yet.
                     pb.BackColor = Converter.FromRGBColor(newColor);
                     // This must come before InterpolateColors, which does nothing while the page
                     // is clean.
@@ -394,27 +394,31 @@ namespace BiVariateRenderer
                     {
                         for (int colIndex = 0; colIndex < _dimension; colIndex++)
                         {
+                            // find the cell contol
+                            PictureBox lblControl = tblLayoutPanel.GetControlFromPosition(colIndex, rowIndex) as PictureBox;
+
                             // Corner cells are matched first, so they only copy the user's colour
-                            // into the matrix. Their picture colour was already set by the caller.
+                            // into the matrix and their picture, which moves with the grid size.
                             // Only non-corner cells reach the interpolation below.
                             if (rowIndex == MAXDIMENSION - _dimension && colIndex == 0)
                             {
                                 _colorMatrix[_dimension - 1, 0] = _topLeftColor;
+                                lblControl.BackColor = Converter.FromRGBColor((IRgbColor)_topLeftColor);
                             }
                             else
                                 if (rowIndex == MAXDIMENSION - 1 && colIndex == 0)
                                 {
                                     _colorMatrix[0, 0] = _bottomLeftColor;
+                                    lblControl.BackColor = Converter.FromRGBColor((IRgbColor)_bottomLeftColor);
                                 }
                                 else
                                     if (rowIndex == MAXDIMENSION - 1 && colIndex == _dimension - 1)
                                     {
                                         _colorMatrix[0, _dimension - 1] = _bottomRightColor;
+                                        lblControl.BackColor = Converter.FromRGBColor((IRgbColor)_bottomRightColor);
                                     }
                                     else
                                     {
-                                        // find the cell contol
-                                        PictureBox lblControl = tblLayoutPanel.GetControlFromPosition(colIndex, rowIndex) as PictureBox;
 
                                         // Left edge: a linear step from bottom-left up to
                                         // top-left. The step is truncated by integer division.
@@ -515,9 +519,10 @@ namespace BiVariateRenderer
                 catch (Exception unhandledException)
                 {
                     // Any exception, such as a corner colour that has not been set yet, ends the
-                    // pass. It is only written to debug output, and the matrix keeps whatever
-                    // cells were filled before that point.
+                    // pass. It is only written to debug output, and the partly filled matrix is
+                    // dropped so that it never reaches the renderer.
                     System.Diagnostics.Debug.WriteLine(unhandledException.Message);
+                    _colorMatrix = null;
                 }
             }
         }
@@ -584,7 +589,7 @@ namespace BiVariateRenderer
                     rdio.Checked = true;
             }
 
-            if (currentRenderer.BiVariateColors != null)
+            if (currentRenderer != null && currentRenderer.BiVariateColors != null)
             {
                 // Stored matrix row r is drawn in table row 3 - r, so matrix row 0 lands on the
                 // bottom table row.
@@ -612,7 +617,7 @@ namespace BiVariateRenderer
                 _colorMatrix = currentRenderer.BiVariateColors;
             }
 
-            if (currentRenderer.TemplateSymbol != null)
+            if (currentRenderer != null && currentRenderer.TemplateSymbol != null)
             {
                 _templateSymbol = currentRenderer.TemplateSymbol;
                 btnTemplateSymbol.Refresh();
@@ -983,6 +988,8 @@ namespace BiVariateRenderer
                 UpdateColorMatrixSize();
 
                 SetPageDirty(true);
+                // the corners move with the grid size, so the matrix is filled again at that size
+                InterpolateColors();
             }
         }
         #endregion
