@@ -96,12 +96,11 @@ namespace BiVariateRenderer.Tests
         }
 
         /// <summary>
-        /// Draws the class as the host does, after it has read the legend, and gives the symbol
-        /// each feature was drawn with, in feature order.
+        /// Draws the class as the host does, whether or not it has read the legend yet, and gives
+        /// the symbol each feature was drawn with, in feature order.
         /// </summary>
         public static List<ISymbol> Draw(IFeatureRenderer renderer, IFeatureClass featureClass)
         {
-            ((ILegendInfo)renderer).get_LegendGroup(0);
             IQueryFilter filter = new QueryFilterClass();
             renderer.PrepareFilter(featureClass, filter);
             ScreenDisplayClass display = new ScreenDisplayClass();

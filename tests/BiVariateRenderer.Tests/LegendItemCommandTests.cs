@@ -71,8 +71,11 @@ namespace BiVariateRenderer.Tests
         public void ClickEditsTheBivariateItemAndRefreshesTheLegend()
         {
             ILegend legend;
-            BiVariateLegendItem item = Item();
-            BVLegendItemCommand command = Command(Application(out legend, item));
+            BiVariateLegendItem first = Item(), item = Item();
+            MxApplication application = Application(out legend, first, item);
+            // A later legend without a bivariate item is not the one edited.
+            ((IGraphicsContainer)((MxDocument)application.Document).PageLayout).AddElement(new MapSurroundFrame { MapSurround = new Legend() }, 0);
+            BVLegendItemCommand command = Command(application);
             string[] tabs = null;
 
             Fixtures.Modal(() => { command.OnClick(); return 0; }, form =>
@@ -84,7 +87,8 @@ namespace BiVariateRenderer.Tests
             });
 
             Assert.Equal(new[] { "General", "Bivariate Properties" }, tabs);
-            Assert.Same(item, legend.get_Item(0));
+            Assert.Same(first, legend.get_Item(0));
+            Assert.Same(item, legend.get_Item(1));
             Assert.Contains("Income", Texts(item));
         }
 
@@ -103,7 +107,7 @@ namespace BiVariateRenderer.Tests
                 Fixtures.Press(form, "Cancel");
             });
 
-            Assert.Equal("Income", item.LabelXAxis);
+            Assert.Equal(string.Empty, item.LabelXAxis);
             Assert.DoesNotContain("Income", Texts(item));
         }
 

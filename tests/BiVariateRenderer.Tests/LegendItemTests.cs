@@ -1,13 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geometry;
 using Xunit;
+using ComTypes = System.Runtime.InteropServices.ComTypes;
 
 namespace BiVariateRenderer.Tests
 {
@@ -147,6 +151,53 @@ namespace BiVariateRenderer.Tests
             Assert.Throws<COMException>(() => item.Assign(new RgbColor()));
             Assert.Throws<ArgumentNullException>(() => item.IsEqual(null));
             Assert.Throws<COMException>(() => item.IsIdentical(new RgbColor()));
+            Assert.IsType<BiVariateLegendItem>(item.Clone());
+        }
+
+        /// <summary>
+        /// The host's stream, over memory.
+        /// </summary>
+        private class HostStream : ESRI.ArcGIS.esriSystem.IStream, ComTypes.IStream
+        {
+            public readonly MemoryStream Memory = new MemoryStream();
+
+            public void Read(byte[] pv, int cb, IntPtr pcbRead)
+            {
+                Marshal.WriteInt32(pcbRead, Memory.Read(pv, 0, cb));
+            }
+
+            public void Write(byte[] pv, int cb, IntPtr pcbWritten)
+            {
+                Memory.Write(pv, 0, cb);
+            }
+
+            public void Seek(long dlibMove, int dwOrigin, IntPtr plibNewPosition) { }
+            public void SetSize(long libNewSize) { }
+            public void CopyTo(ComTypes.IStream pstm, long cb, IntPtr pcbRead, IntPtr pcbWritten) { }
+            public void Commit(int grfCommitFlags) { }
+            public void Revert() { }
+            public void LockRegion(long libOffset, long cb, int dwLockType) { }
+            public void UnlockRegion(long libOffset, long cb, int dwLockType) { }
+            public void Stat(out ComTypes.STATSTG pstatstg, int grfStatFlag) { pstatstg = new ComTypes.STATSTG(); }
+            public void Clone(out ComTypes.IStream ppstm) { ppstm = null; }
+        }
+
+        [Fact]
+        public void StreamLoadTakesPlainValuesAndRefusesOtherTypes()
+        {
+            HostStream stream = new HostStream();
+            foreach (object value in new object[] { (short)2, new Version(1, 0) })
+            {
+                MemoryStream entry = new MemoryStream();
+                new BinaryFormatter().Serialize(entry, value);
+                stream.Memory.Write(new[] { (byte)(entry.Length % 256), (byte)(entry.Length / 256) }, 0, 2);
+                entry.WriteTo(stream.Memory);
+            }
+            stream.Memory.Position = 0;
+            BiVariateLegendItem item = new BiVariateLegendItem();
+
+            Assert.Throws<SerializationException>(() => item.Load(stream));
+            Assert.Equal(2, item.Columns);
         }
 
         [Fact]

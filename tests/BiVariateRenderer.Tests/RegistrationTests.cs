@@ -23,7 +23,7 @@ namespace BiVariateRenderer.Tests
             {
                 { typeof(BiVariateLegendItem), new[] { LegendItems.Keys } },
                 { typeof(BVLegendItemCommand), new[] { MxCommands.Keys } },
-                { typeof(BiVariateLegendItemPropertyPage), new[] { LegendItemPropSheets.Keys, LegendItems.Keys } },
+                { typeof(BiVariateLegendItemPropertyPage), new[] { LegendItemPropSheets.Keys } },
                 { typeof(BivariateRendererPropertyPage), new[] { RendererPropertyPages.Keys } },
             };
             foreach (var entry in categories)
@@ -31,6 +31,7 @@ namespace BiVariateRenderer.Tests
                 string key = "HKEY_CLASSES_ROOT\\CLSID\\{" + entry.Key.GUID + "}";
                 Call<ComRegisterFunctionAttribute>(entry.Key);
                 Assert.All(entry.Value, keys => Assert.Contains(key, keys));
+                Assert.Equal(entry.Key == typeof(BiVariateLegendItem), LegendItems.Keys.Contains(key));
                 Call<ComUnregisterFunctionAttribute>(entry.Key);
                 Assert.All(entry.Value, keys => Assert.DoesNotContain(key, keys));
             }

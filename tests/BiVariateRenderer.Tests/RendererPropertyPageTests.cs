@@ -55,6 +55,7 @@ namespace BiVariateRenderer.Tests
             IComPropertyPage page = new BivariateRendererPropertyPage();
             Assert.True(page.Applies(Fixtures.Set(new Map(), layer, new BiVariateRenderer())));
             Assert.False(page.Applies(Fixtures.Set(new Map(), new BiVariateRenderer())));
+            page.SetObjects(Fixtures.Set(new Map(), layer));
             object[] xFields = null, yFields = null;
             string[] ranges = null;
             bool dirty = true;
@@ -165,13 +166,17 @@ namespace BiVariateRenderer.Tests
                 form =>
                 {
                     Fixtures.Find<Button>(form, "btnTemplateSymbol").PerformClick();
+                    Fixtures.Click(Cell(form, 0, 3));
                     Fixtures.Press(form, "OK");
                 },
-                dialog => Fixtures.ChooseColor(dialog, 255, 0, 0));
+                dialog => Fixtures.ChooseColor(dialog, 255, 0, 0),
+                dialog => Fixtures.ChooseColor(dialog, 0, 0, 255));
 
             ISimpleFillSymbol template = (ISimpleFillSymbol)((IBiVariateRenderer)renderer).TemplateSymbol;
             Assert.Equal(255, template.Color.RGB);
             Assert.Equal(1, template.Outline.Width);
+            // With the other corners unset, no partly filled matrix reaches the renderer.
+            Assert.Null(((IBiVariateRenderer)renderer).BiVariateColors);
         }
 
         [Fact]
@@ -186,10 +191,12 @@ namespace BiVariateRenderer.Tests
                 {
                     Fixtures.Find<ComboBox>(form, "cboFieldXAxis").SelectedItem = "X";
                     Fixtures.Find<ComboBox>(form, "cboFieldYAxis").SelectedItem = "Y";
-                    Fixtures.Find<RadioButton>(form, "rdio2").Checked = true;
-                    Fixtures.Click(Cell(form, 0, 2));
+                    // The corners are chosen on the 3x3 grid and move with it to the 2x2 one.
+                    Fixtures.Find<RadioButton>(form, "rdio3").Checked = true;
+                    Fixtures.Click(Cell(form, 0, 1));
                     Fixtures.Click(Cell(form, 0, 3));
-                    Fixtures.Click(Cell(form, 1, 3));
+                    Fixtures.Click(Cell(form, 2, 3));
+                    Fixtures.Find<RadioButton>(form, "rdio2").Checked = true;
                     Fixtures.Press(form, "OK");
                 },
                 dialog => Fixtures.ChooseColor(dialog, 0, 200, 100),

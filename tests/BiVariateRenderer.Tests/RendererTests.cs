@@ -158,6 +158,46 @@ namespace BiVariateRenderer.Tests
                 for (int column = 0; column < 3; column++)
                     Assert.Equal(colors[row, column].RGB, loaded.BiVariateColors[row, column].RGB);
             Assert.Equal(Fixtures.Draw(renderer, featureClass).Select(Fixtures.Rgb), Fixtures.Draw((IFeatureRenderer)loaded, featureClass).Select(Fixtures.Rgb));
+
+            // A feature class that cannot be opened still leaves the colours and the template in place.
+            stream = new VariantStream();
+            foreach (object value in new object[] { 2, null, "X", "Y" }.Concat(Fixtures.Colors(2).Cast<object>()).Concat(new object[] { Fixtures.Template() }))
+                stream.Write(value);
+            loaded = new BiVariateRenderer();
+            ((IPersistVariant)loaded).Load(stream);
+            Assert.Equal(Fixtures.Colors(2)[1, 0].RGB, loaded.BiVariateColors[1, 0].RGB);
+            Assert.True(((IClone)loaded.TemplateSymbol).IsEqual((IClone)Fixtures.Template()));
+        }
+
+        [Fact]
+        public void FieldWithFewerValuesThanClassesKeepsTheMatrixSize()
+        {
+            double[] xs = { 1, 0, 1, 0, 1, 0, 1, 0 };
+            FeatureClass featureClass = Fixtures.Polygons(xs.Select((x, i) => new double?[] { x, 8 - i }).ToArray());
+            BiVariateRenderer renderer = Fixtures.Renderer(featureClass, 3);
+
+            List<ISymbol> drawn = Fixtures.Draw(renderer, featureClass);
+
+            IBiVariateRenderer breaks = renderer;
+            Assert.Equal(3, breaks.VariateDimension);
+            Assert.Equal(new double[] { 0, 1, 1 }, Enumerable.Range(0, breaks.BreakCountInX).Select(breaks.BreakInX));
+            Assert.Equal(new double[] { 1, 4, 6, 8 }, Enumerable.Range(0, breaks.BreakCountInY).Select(breaks.BreakInY));
+            Assert.Equal(9, renderer.get_LegendGroup(0).ClassCount);
+            IColor[,] colors = Fixtures.Colors(3);
+            int[] yClasses = { 2, 2, 2, 1, 1, 0, 0, 0 };
+            for (int i = 0; i < 8; i++)
+                Assert.Equal(colors[yClasses[i], (int)xs[i]].RGB, Fixtures.Rgb(drawn[i]));
+
+            IVariantStream stream = new VariantStream();
+            ((IPersistVariant)renderer).Save(stream);
+            IPersistVariant loaded = new BiVariateRenderer();
+            loaded.Load(stream);
+            Assert.Equal(drawn.Select(Fixtures.Rgb), Fixtures.Draw((IFeatureRenderer)loaded, featureClass).Select(Fixtures.Rgb));
+
+            BiVariateLegendItem item = (BiVariateLegendItem)renderer.LegendItem;
+            item.get_CanDisplay(Fixtures.Layer(featureClass, renderer));
+            item.CreateGraphics(new ScreenDisplayClass(), new LegendFormatClass());
+            Assert.Equal(9, Fixtures.Elements(item.Graphics).OfType<RectangleElement>().Count());
         }
     }
 }
