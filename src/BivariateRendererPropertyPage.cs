@@ -419,7 +419,6 @@ namespace BiVariateRenderer
                                     }
                                     else
                                     {
-
                                         // Left edge: a linear step from bottom-left up to
                                         // top-left. The step is truncated by integer division.
                                         // With 4 classes, bottom red 40 and top red 200, delta is
