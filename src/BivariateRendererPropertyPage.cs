@@ -237,11 +237,12 @@ namespace BiVariateRenderer
 
         void IComPropertyPage.Apply()
         {
-            // The renderer is written only when something changed. The flag is then cleared so a
-            // second Apply does nothing.
+            // The renderer is written only when something changed and it is a bivariate one. The
+            // flag is then cleared so a second Apply does nothing.
             if (m_dirtyFlag)
             {
-                UpdateRenderer(_featureRenderer as IBiVariateRenderer);
+                if (_featureRenderer is IBiVariateRenderer)
+                    UpdateRenderer(_featureRenderer as IBiVariateRenderer);
                 SetPageDirty(false);
             }
         }

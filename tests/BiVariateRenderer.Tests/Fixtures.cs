@@ -141,14 +141,15 @@ namespace BiVariateRenderer.Tests
 
         /// <summary>
         /// Calls show, which opens a modal form, and answers the forms as they open: each step gets
-        /// the newest form once it differs from the one the step before got, so a step that opens
-        /// a dialog waits in it while the next step answers it. A failed step, or ten seconds
-        /// without a form to answer, closes the forms and fails the call.
+        /// the newest form that no step got before, so a step that opens a dialog waits in it while
+        /// the next step answers it, and the form it returns to between dialogs is not answered
+        /// again. A failed step, or ten seconds without a form to answer, closes the forms and
+        /// fails the call.
         /// </summary>
         public static T Modal<T>(Func<T> show, params Action<Form>[] steps)
         {
             Queue<Action<Form>> queue = new Queue<Action<Form>>(steps);
-            Form last = null;
+            List<Form> answered = new List<Form>();
             DateTime deadline = DateTime.Now.AddSeconds(10);
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
@@ -156,9 +157,9 @@ namespace BiVariateRenderer.Tests
                 Form top = Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Visible);
                 if (DateTime.Now > deadline)
                     Fail(new TimeoutException("No answer for " + (top == null ? "no form" : top.Text)));
-                if (top == null || top == last || queue.Count == 0)
+                if (top == null || answered.Contains(top) || queue.Count == 0)
                     return;
-                last = top;
+                answered.Add(top);
                 deadline = DateTime.Now.AddSeconds(10);
                 Action<Form> step = queue.Dequeue();
                 // Posted, so that the timer goes on ticking while the step waits in a dialog.

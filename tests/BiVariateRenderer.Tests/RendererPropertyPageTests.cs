@@ -55,7 +55,10 @@ namespace BiVariateRenderer.Tests
             IComPropertyPage page = new BivariateRendererPropertyPage();
             Assert.True(page.Applies(Fixtures.Set(new Map(), layer, new BiVariateRenderer())));
             Assert.False(page.Applies(Fixtures.Set(new Map(), new BiVariateRenderer())));
+            // Without a bivariate renderer among the objects, the page still opens and applies.
             page.SetObjects(Fixtures.Set(new Map(), layer));
+            Fixtures.Find<RadioButton>((Control)page, "rdio2").Checked = true;
+            page.Apply();
             object[] xFields = null, yFields = null;
             string[] ranges = null;
             bool dirty = true;
