@@ -27,8 +27,8 @@ namespace BiVariateRenderer
         IRendererPropertyPage,IComEmbeddedPropertyPage
     {
         /// <summary>
-        /// The colour table is fixed at 4 rows and 4 columns. This value and the literal 4 and 3
-        /// used for rows below must match the table's size.
+        /// The colour table is fixed at 4 rows and 4 columns, and this value must match the
+        /// table's size.
         /// </summary>
         private const int MAXDIMENSION = 4;
         private string m_pageTitle;
@@ -169,7 +169,7 @@ namespace BiVariateRenderer
         }
         IComPropertyPageSite IComPropertyPage.PageSite
         {
-            set { m_pageSite = value; ;}
+            set { m_pageSite = value; }
         }
 
         bool IComPropertyPage.Applies(ISet objects)
@@ -304,13 +304,13 @@ namespace BiVariateRenderer
         }
         private void UpdateColorMatrixSize()
         {
-            for (int rowIndex = 0; rowIndex < 4; rowIndex++)
+            for (int rowIndex = 0; rowIndex < MAXDIMENSION; rowIndex++)
             {
                 for (int colIndex = 0; colIndex < MAXDIMENSION; colIndex++)
                 {
-                    // find the cell contol
-                    PictureBox lblControl = tblLayoutPanel.GetControlFromPosition(colIndex, rowIndex) as PictureBox;
-                    if (lblControl != null)
+                    // find the cell control
+                    PictureBox cell = tblLayoutPanel.GetControlFromPosition(colIndex, rowIndex) as PictureBox;
+                    if (cell != null)
                     {
                         // A cell is shown only if it lies in the bottom-left _dimension x
                         // _dimension block. With 3 classes, that is columns 0 to 2 and table rows
@@ -318,13 +318,13 @@ namespace BiVariateRenderer
                         if (colIndex < _dimension && 
                             MAXDIMENSION - (rowIndex+1) < _dimension)
                         {
-                            lblControl.Visible = true;
-                            lblControl.Enabled = true ;
+                            cell.Visible = true;
+                            cell.Enabled = true ;
                         }
                         else
                         {
-                            lblControl.Visible = false;
-                            lblControl.Enabled = false ;
+                            cell.Visible = false;
+                            cell.Enabled = false ;
                         }
                     }
                 }
@@ -395,8 +395,8 @@ namespace BiVariateRenderer
                     {
                         for (int colIndex = 0; colIndex < _dimension; colIndex++)
                         {
-                            // find the cell contol
-                            PictureBox lblControl = tblLayoutPanel.GetControlFromPosition(colIndex, rowIndex) as PictureBox;
+                            // find the cell control
+                            PictureBox cell = tblLayoutPanel.GetControlFromPosition(colIndex, rowIndex) as PictureBox;
 
                             // Corner cells are matched first, so they only copy the user's colour
                             // into the matrix and their picture, which moves with the grid size.
@@ -404,19 +404,19 @@ namespace BiVariateRenderer
                             if (rowIndex == MAXDIMENSION - _dimension && colIndex == 0)
                             {
                                 _colorMatrix[_dimension - 1, 0] = _topLeftColor;
-                                lblControl.BackColor = Converter.FromRGBColor((IRgbColor)_topLeftColor);
+                                cell.BackColor = Converter.FromRGBColor((IRgbColor)_topLeftColor);
                             }
                             else
                                 if (rowIndex == MAXDIMENSION - 1 && colIndex == 0)
                                 {
                                     _colorMatrix[0, 0] = _bottomLeftColor;
-                                    lblControl.BackColor = Converter.FromRGBColor((IRgbColor)_bottomLeftColor);
+                                    cell.BackColor = Converter.FromRGBColor((IRgbColor)_bottomLeftColor);
                                 }
                                 else
                                     if (rowIndex == MAXDIMENSION - 1 && colIndex == _dimension - 1)
                                     {
                                         _colorMatrix[0, _dimension - 1] = _bottomRightColor;
-                                        lblControl.BackColor = Converter.FromRGBColor((IRgbColor)_bottomRightColor);
+                                        cell.BackColor = Converter.FromRGBColor((IRgbColor)_bottomRightColor);
                                     }
                                     else
                                     {
@@ -440,8 +440,8 @@ namespace BiVariateRenderer
                                                             (_dimension - 1);
                                             int newBlue = Math.Min(((IRgbColor)_bottomLeftColor).Blue + (deltaBlue * (MAXDIMENSION - 1 - rowIndex)),
                                                                    255);
-                                            lblControl.BackColor = System.Drawing.Color.FromArgb(newRed, newGreen,
-                                                                                                 newBlue);
+                                            cell.BackColor = System.Drawing.Color.FromArgb(newRed, newGreen,
+                                                                                           newBlue);
 
                                             IRgbColor color = new RgbColor();
                                             color.Red = newRed;
@@ -470,8 +470,8 @@ namespace BiVariateRenderer
                                                             (_dimension - 1);
                                             int newBlue = Math.Min(((IRgbColor)_bottomLeftColor).Blue + (deltaBlue * (colIndex)),
                                                                    255);
-                                            lblControl.BackColor = System.Drawing.Color.FromArgb(newRed, newGreen,
-                                                                                                 newBlue);
+                                            cell.BackColor = System.Drawing.Color.FromArgb(newRed, newGreen,
+                                                                                           newBlue);
 
                                             IRgbColor color = new RgbColor();
                                             color.Red = newRed;
@@ -493,11 +493,11 @@ namespace BiVariateRenderer
                         // already filled.
                         for (int colIndex = 1; colIndex < _dimension; colIndex++)
                         {
-                            // find the cell contol
-                            PictureBox lblControl =
+                            // find the cell control
+                            PictureBox cell =
                                 tblLayoutPanel.GetControlFromPosition(colIndex, rowIndex) as PictureBox;
                             PictureBox controlLeft = tblLayoutPanel.GetControlFromPosition(0, rowIndex) as PictureBox;
-                            PictureBox controlBtm = tblLayoutPanel.GetControlFromPosition(colIndex, 3) as PictureBox;
+                            PictureBox controlBtm = tblLayoutPanel.GetControlFromPosition(colIndex, MAXDIMENSION - 1) as PictureBox;
                             // Interior cells are a multiplicative blend of the left-column cell in
                             // the same row and the bottom-row cell in the same column. Each
                             // channel is left*bottom/255, truncated. For example 200*100/255 gives
@@ -506,7 +506,7 @@ namespace BiVariateRenderer
                             int newRed = controlLeft.BackColor.R*controlBtm.BackColor.R/255;
                             int newGreen = controlLeft.BackColor.G*controlBtm.BackColor.G/255;
                             int newBlue = controlLeft.BackColor.B*controlBtm.BackColor.B/255;
-                            lblControl.BackColor = System.Drawing.Color.FromArgb(newRed, newGreen, newBlue);
+                            cell.BackColor = System.Drawing.Color.FromArgb(newRed, newGreen, newBlue);
 
                             IRgbColor color = new RgbColor();
                             color.Red = newRed;
@@ -597,19 +597,19 @@ namespace BiVariateRenderer
                 {
                     for (int colIndex = 0; colIndex < _dimension; colIndex++)
                     {
-                        // find the cell contol
-                        PictureBox lblControl = tblLayoutPanel.GetControlFromPosition(colIndex, 4 - (rowIndex + 1)) as PictureBox;
-                        lblControl.BackColor = Converter.FromRGBColor((IRgbColor)currentRenderer.BiVariateColors[rowIndex, colIndex]);
+                        // find the cell control
+                        PictureBox cell = tblLayoutPanel.GetControlFromPosition(colIndex, MAXDIMENSION - (rowIndex + 1)) as PictureBox;
+                        cell.BackColor = Converter.FromRGBColor((IRgbColor)currentRenderer.BiVariateColors[rowIndex, colIndex]);
                         // The corners are cloned so that later edits on the page do not change the
                         // renderer's own colour objects before Apply.
                         if (colIndex == 0 && rowIndex == currentRenderer.VariateDimension - 1)
-                            _topLeftColor = (IColor)(((IClone)currentRenderer.BiVariateColors[rowIndex, colIndex]).Clone() as IColor);
+                            _topLeftColor = ((IClone)currentRenderer.BiVariateColors[rowIndex, colIndex]).Clone() as IColor;
                         else
                             if (colIndex == 0 && rowIndex == 0)
-                                _bottomLeftColor = (IColor) (((IClone) currentRenderer.BiVariateColors[rowIndex, colIndex]).Clone() as IColor);
+                                _bottomLeftColor = ((IClone) currentRenderer.BiVariateColors[rowIndex, colIndex]).Clone() as IColor;
                             else
                                 if (colIndex == currentRenderer.VariateDimension - 1 && rowIndex == 0)
-                                    _bottomRightColor = (IColor) (((IClone) currentRenderer.BiVariateColors[rowIndex, colIndex]).Clone() as IColor);
+                                    _bottomRightColor = ((IClone) currentRenderer.BiVariateColors[rowIndex, colIndex]).Clone() as IColor;
                     }
                 }
                 // This holds the renderer's own array until the next interpolation replaces it
@@ -665,25 +665,25 @@ namespace BiVariateRenderer
                         // Point default: a black circle of size 8.
                         symbol = new ESRI.ArcGIS.Display.SimpleMarkerSymbol();
                         ((ISimpleMarkerSymbol)symbol).Style = ESRI.ArcGIS.Display.esriSimpleMarkerStyle.esriSMSCircle;
-                        ((ISimpleMarkerSymbol)symbol).Color = (IColor)Converter.ToRGBColor(System.Drawing.Color.Black);
+                        ((ISimpleMarkerSymbol)symbol).Color = Converter.ToRGBColor(System.Drawing.Color.Black);
                         ((ISimpleMarkerSymbol)symbol).Size = 8;
                         break;
                     case esriGeometryType.esriGeometryPolygon:
                         // Polygon default: a solid beige fill with a black solid outline of width
                         // 1.
                         symbol = new ESRI.ArcGIS.Display.SimpleFillSymbol();
-                        ((ISimpleFillSymbol)symbol).Color = (IColor)Converter.ToRGBColor(System.Drawing.Color.Beige);
+                        ((ISimpleFillSymbol)symbol).Color = Converter.ToRGBColor(System.Drawing.Color.Beige);
                         ((ISimpleFillSymbol)symbol).Style = ESRI.ArcGIS.Display.esriSimpleFillStyle.esriSFSSolid;
                         ISimpleLineSymbol lineSymbol = new ESRI.ArcGIS.Display.SimpleLineSymbol();
-                        lineSymbol.Color = (IColor)Converter.ToRGBColor(System.Drawing.Color.Black);
+                        lineSymbol.Color = Converter.ToRGBColor(System.Drawing.Color.Black);
                         lineSymbol.Style = ESRI.ArcGIS.Display.esriSimpleLineStyle.esriSLSSolid;
                         lineSymbol.Width = 1;
-                        ((ISimpleFillSymbol)symbol).Outline = (ILineSymbol)lineSymbol;
+                        ((ISimpleFillSymbol)symbol).Outline = lineSymbol;
                         break;
                     case esriGeometryType.esriGeometryPolyline:
                         // Polyline default: a black solid line of width 1.
                         symbol = new ESRI.ArcGIS.Display.SimpleLineSymbol();
-                        ((ISimpleLineSymbol)symbol).Color = (IColor)Converter.ToRGBColor(System.Drawing.Color.Black);
+                        ((ISimpleLineSymbol)symbol).Color = Converter.ToRGBColor(System.Drawing.Color.Black);
                         ((ISimpleLineSymbol)symbol).Style = ESRI.ArcGIS.Display.esriSimpleLineStyle.esriSLSSolid;
                         ((ISimpleLineSymbol)symbol).Width = 1;
                         break;
@@ -945,10 +945,8 @@ namespace BiVariateRenderer
         {
             get
             {
-                int rtnvalue = 0;
                 // 0 is returned when no preview bitmap handle is held.
-                rtnvalue = _hBitmap.ToInt32();
-                return rtnvalue;
+                return _hBitmap.ToInt32();
             }
         }
 
