@@ -62,8 +62,8 @@ namespace BiVariateRenderer
                 if (Display == null)
                     return;
 
-                // Only the geography phase draws. Any other phase raises the custom HRESULT, and
-                // the empty catch below absorbs it.
+                // Only the geography phase draws. Any other phase passes the custom code to
+                // ThrowExceptionForHR, which throws only for a failure code, so nothing is drawn.
                 if (DrawPhase != esriDrawPhase.esriDPGeography)
                 {
                     Marshal.ThrowExceptionForHR(147500037);
@@ -334,7 +334,7 @@ namespace BiVariateRenderer
                 object valueX = feature.get_Value(_fieldAlongXIndex);
                 // A null attribute in either field gives no symbol rather than the lowest class.
                 if (valueX != DBNull.Value)
-                    testValueX = Convert.ToDouble(feature.get_Value(_fieldAlongXIndex));
+                    testValueX = Convert.ToDouble(valueX);
                 else
                     return null;
                 Int32 indexX = DetermineColorIndex(_classBreaksInX, testValueX);
@@ -343,7 +343,7 @@ namespace BiVariateRenderer
                 double testValueY = _classBreaksInY[0];
                 object valueY = feature.get_Value(_fieldAlongYIndex);
                 if (valueY != DBNull.Value)
-                    testValueY = Convert.ToDouble(feature.get_Value(_fieldAlongYIndex));
+                    testValueY = Convert.ToDouble(valueY);
                 else
                     return null;
                 Int32 indexY = DetermineColorIndex(_classBreaksInY, testValueY);
@@ -372,7 +372,7 @@ namespace BiVariateRenderer
 
                 GenerateRendererStats();
                 
-                ILegendClassFormat formator = new LegendClassFormatClass();
+                ILegendClassFormat formatter = new LegendClassFormatClass();
                 
                 // Rows follow the Y classes and columns follow the X classes, the same order
                 // GetFeatureSymbol uses to compute its index.
@@ -414,7 +414,7 @@ namespace BiVariateRenderer
                             " and " + _classBreaksInY[rows].ToString() + 
                             " - " + _classBreaksInY[rows + 1].ToString();
 
-                        lClass.Format = formator;
+                        lClass.Format = formatter;
 
                          _legendGroup.AddClass(lClass);
 
