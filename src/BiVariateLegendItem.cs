@@ -79,15 +79,14 @@ namespace BiVariateRenderer
         {
             _bivariateGroupElement = new GroupElement() as IGroupElement;
 
-            IPatch _plPtch = LegendFormat.DefaultAreaPatch as IPatch;
+            IPatch areaPatch = LegendFormat.DefaultAreaPatch as IPatch;
 
             IBiVariateRenderer bivariateRenderer = (_internalLayer as IGeoFeatureLayer).Renderer as IBiVariateRenderer;
             ILegendGroup legendGroup = (bivariateRenderer as ILegendInfo).get_LegendGroup(0);
 
             int variateDim = bivariateRenderer.VariateDimension;
 
-            IGeometry _plPatchGeom = _plPtch.get_Geometry(Display.DisplayTransformation.VisibleBounds);
-            IPoint GroupOrigion = _plPatchGeom.Envelope.UpperLeft;
+            IGeometry patchGeometry = areaPatch.get_Geometry(Display.DisplayTransformation.VisibleBounds);
 
             //determine heights of labels
             string breakLabel = string.Format(Thread.CurrentThread.CurrentUICulture, "{0:n}", bivariateRenderer.BreakInX(bivariateRenderer.BreakCountInX - 1));
@@ -98,8 +97,8 @@ namespace BiVariateRenderer
             double vertLabelWidth, vertLabelHeight;
             _legendClassFormat.LabelSymbol.GetTextSize(Display.hDC, Display.DisplayTransformation, verticalBreakLabel, out vertLabelWidth, out vertLabelHeight);
 
-            double dx = _plPatchGeom.Envelope.Width / 8d;
-            double dy = _plPatchGeom.Envelope.Width / 8d;
+            double dx = patchGeometry.Envelope.Width / 8d;
+            double dy = patchGeometry.Envelope.Width / 8d;
 
             double widthOfVertTextSide = 0d;
             double heightOfHeadingText = 0d;
@@ -151,7 +150,7 @@ namespace BiVariateRenderer
                 outerInsetYTextElement.Geometry = clone;
                 (outerInsetYTextElement as ITextElement).Symbol = symb;
                 (outerInsetYTextElement as ITextElement).Text = _labelYAxis;
-                (outerInsetYTextElement as ITransform2D).Rotate(outerloc, 1.5707963267948966);
+                (outerInsetYTextElement as ITransform2D).Rotate(outerloc, Math.PI / 2);
                 _bivariateGroupElement.AddElement(outerInsetYTextElement);
                 heightOfStaticText += LegendFormat.TextGap;
             }
@@ -167,7 +166,7 @@ namespace BiVariateRenderer
                     _legendClassFormat.LabelSymbol.GetTextSize(Display.hDC, Display.DisplayTransformation, layerGroupLabelText, out labelWidth, out labelHeight);
                     IPoint layerLabelPoint = new Point() { X = heightOfStaticText + vertLabelWidth - labelWidth, Y = currentHeight };
                     groupLabelElement.Geometry = layerLabelPoint;
-                    (groupLabelElement as ITextElement).Text = string.Format(Thread.CurrentThread.CurrentUICulture, "{0:n}", bivariateRenderer.BreakInY(ybreakIndex + 1));
+                    (groupLabelElement as ITextElement).Text = layerGroupLabelText;
                     (groupLabelElement as ITextElement).Symbol = _legendClassFormat.LabelSymbol;
                     _bivariateGroupElement.AddElement(groupLabelElement);
                 }
@@ -248,7 +247,7 @@ namespace BiVariateRenderer
                             {
                                 IPoint textRotationPoint = new Point();
                                 textRotationPoint.PutCoords(bottomOfPatchesX, bottomOfPatchesY);
-                                (groupLabelElement as ITransform2D).Rotate(textRotationPoint, 1.5707963267948966);
+                                (groupLabelElement as ITransform2D).Rotate(textRotationPoint, Math.PI / 2);
                             }
 
                             _bivariateGroupElement.AddElement(groupLabelElement);
@@ -420,16 +419,14 @@ namespace BiVariateRenderer
             _keepTogether = obj.KeepTogether;
 
             IObjectCopy objectCopy = new ObjectCopy() as IObjectCopy;
-            object objLayer = objectCopy.Copy(obj.Layer);
-            _internalLayer = objLayer as ESRI.ArcGIS.Carto.ILayer;
+            _internalLayer = objectCopy.Copy(obj.Layer) as ILayer;
 
             if (obj.LayerNameSymbol != null)
                 _layerNameSymbol = (ITextSymbol)(obj.LayerNameSymbol as IClone).Clone();
 
-            object objLegendClassFormat = objectCopy.Copy(obj.LegendClassFormat);
-            _legendClassFormat = objLegendClassFormat as ILegendClassFormat;
+            _legendClassFormat = objectCopy.Copy(obj.LegendClassFormat) as ILegendClassFormat;
             _newColumn = obj.NewColumn;
-            _referenceScaleRatio = (obj as ILegendItem3).ReferenceScaleRatio;
+            _referenceScaleRatio = obj.ReferenceScaleRatio;
             _showDescriptions = obj.ShowDescriptions;
             _showHeading = obj.ShowHeading;
             _showLabels = obj.ShowLabels;
@@ -458,27 +455,27 @@ namespace BiVariateRenderer
             if (!(other is BiVariateLegendItem))
                 throw new COMException("Wrong object type.");
 
-            BiVariateLegendItem Obj = other as BiVariateLegendItem;
+            BiVariateLegendItem obj = other as BiVariateLegendItem;
 
-            if (_columns == (Obj as ILegendItem).Columns &&
-                _groupIndex == (Obj as ILegendItem).GroupIndex &&
-                (_headingSymbol as IClone).IsEqual((Obj as ILegendItem).HeadingSymbol as IClone) &&
-                _keepTogether == (Obj as ILegendItem).KeepTogether &&
-                _internalLayer.Name == (Obj as ILegendItem).Layer.Name &&
-                (_layerNameSymbol as IClone).IsEqual((Obj as ILegendItem).LayerNameSymbol as IClone) &&
-                _newColumn == (Obj as ILegendItem).NewColumn &&
-                _referenceScaleRatio == (Obj as ILegendItem3).ReferenceScaleRatio &&
-                _showDescriptions == (Obj as ILegendItem).ShowDescriptions &&
-                _showHeading == (Obj as ILegendItem).ShowHeading &&
-                _showLabels == (Obj as ILegendItem).ShowLabels &&
-                _showLayerName == (Obj as ILegendItem).ShowLayerName &&
-                _leaderOverhang == (Obj as IBiVariateLegendItem).LeaderOverhang &&
-                _leaderSymbol == (Obj as IBiVariateLegendItem).LeaderSymbol &&
-                _showLeaderlines == (Obj as IBiVariateLegendItem).ShowLeaderlines &&
-                _alignedToAxis == (Obj as IBiVariateLegendItem).AlignedToAxis &&
-                _labelXAxis == (Obj as IBiVariateLegendItem).LabelXAxis &&
-                _labelYAxis == (Obj as IBiVariateLegendItem).LabelYAxis &&
-                (_axisLabelTextSymbol == null ? (Obj as IBiVariateLegendItem).AxisLabelSymbol == null : (_axisLabelTextSymbol as IClone).IsEqual((Obj as IBiVariateLegendItem).AxisLabelSymbol as IClone)))
+            if (_columns == obj.Columns &&
+                _groupIndex == obj.GroupIndex &&
+                (_headingSymbol as IClone).IsEqual(obj.HeadingSymbol as IClone) &&
+                _keepTogether == obj.KeepTogether &&
+                _internalLayer.Name == obj.Layer.Name &&
+                (_layerNameSymbol as IClone).IsEqual(obj.LayerNameSymbol as IClone) &&
+                _newColumn == obj.NewColumn &&
+                _referenceScaleRatio == obj.ReferenceScaleRatio &&
+                _showDescriptions == obj.ShowDescriptions &&
+                _showHeading == obj.ShowHeading &&
+                _showLabels == obj.ShowLabels &&
+                _showLayerName == obj.ShowLayerName &&
+                _leaderOverhang == obj.LeaderOverhang &&
+                _leaderSymbol == obj.LeaderSymbol &&
+                _showLeaderlines == obj.ShowLeaderlines &&
+                _alignedToAxis == obj.AlignedToAxis &&
+                _labelXAxis == obj.LabelXAxis &&
+                _labelYAxis == obj.LabelYAxis &&
+                (_axisLabelTextSymbol == null ? obj.AxisLabelSymbol == null : (_axisLabelTextSymbol as IClone).IsEqual(obj.AxisLabelSymbol as IClone)))
                 return true;
 
             return false;
@@ -712,7 +709,7 @@ namespace BiVariateRenderer
         #region IPersist Members
         public void GetClassID(out Guid pClassID)
         {
-            pClassID = new Guid(this.GetType().GUID.ToString("B"));
+            pClassID = this.GetType().GUID;
         }
         public void GetSizeMax(out _ULARGE_INTEGER pcbSize)
         {
