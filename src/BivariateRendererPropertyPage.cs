@@ -32,7 +32,6 @@ namespace BiVariateRenderer
         /// </summary>
         private const int MAXDIMENSION = 4;
         private string m_pageTitle;
-        private Bitmap _bitmap;
         private IntPtr _hBitmap;
         private int _pagePriority;
         private System.Windows.Forms.Label labelPlaceholder;
